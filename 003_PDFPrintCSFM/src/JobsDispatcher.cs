@@ -1,4 +1,3 @@
-using GlobalCachingFramework;
 using Microsoft.Win32;
 using PDFPrintCSFM.Properties;
 using PDFPrintCSFM.ServiceReference1;
@@ -1017,7 +1016,7 @@ namespace PDFPrintCSFM
                         TypeMessage = 1, // ERROR_TYPE
                         DateTime = DateTime.Now.ToString(CultureInfo.CurrentCulture),
                         ErrorKeyword = "ERROR",
-                        Id = job.Id,
+                        Id = job.Id.ToString(),
                         InFilePath = job.FilePath,
                         JobName = job.JobName,
                         Profile = job.Profile,
