@@ -55,10 +55,9 @@ namespace PDFPrintCSFM
         internal int ProcessingTimeout { get; set; }
         public string PathTriggerFile { get; set; }
         /// <summary>
-        /// Static, so every Job shares one remote job id and the last successful upload overwrites
-        /// it for all jobs.
+        /// The print server's id of this job's upload.
         /// </summary>
-        protected static string JobGuId { get; set; }
+        protected string JobGuId { get; set; }
         public string PathPrintFilesList { get; set; }
 
         /// <summary>
@@ -583,7 +582,6 @@ namespace PDFPrintCSFM
         {
             try
             {
-                // Asks about the shared static id, which may belong to a different job's upload.
                 return client.GetStatus(JobGuId);
             }
             catch
@@ -632,9 +630,9 @@ namespace PDFPrintCSFM
                 {
                     var jobResult = client.UploadJobEx8(Data.Ext.ToUpper(), Data.SettingsName, Data.GfiName,
                         Data.MaxPages, Data.AdditionalOutput, Data.Label, Data.Priority, File.ReadAllBytes(transportFileName));
-                    // The id is stored only when the server returns a guid and at least one page;
-                    // otherwise the previous id is kept.
-                    if (!(string.IsNullOrEmpty(jobResult.JobGuid) || jobResult.PageCount <= 0))
+                    // The id is stored whenever the server returns one, so the status of an
+                    // upload without pages is asked for too and reported as failed.
+                    if (!string.IsNullOrEmpty(jobResult.JobGuid))
                     {
                         JobGuId = jobResult.JobGuid;
                     }

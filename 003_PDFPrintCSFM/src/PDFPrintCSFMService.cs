@@ -238,6 +238,16 @@ namespace PDFPrintCSFM
             // Set first so all polling loops leave before the counters and scan state are written.
             ShouldStop = true;
             Jobs.Stop();
+            // The timetable and event threads leave within a pass; waiting for them keeps a last
+            // pass from writing the scan columns after the reset below.
+            foreach (Thread thread in new[] { CollectFoldersThread, CollectFoldersThreadEventFunc })
+            {
+                if (thread != null && thread.IsAlive)
+                {
+                    thread.Join();
+                }
+            }
+            GCF.Stop();
             ClassXml cxml = new ClassXml();
             foreach(var v in Jobs.Counters)
             {
