@@ -11,19 +11,13 @@ namespace Service.Tests
 {
     public class StartTests
     {
-        class Service : PDFPrintCSFMService
-        {
-            public void Start() { OnStart(new string[0]); }
-        }
-
         [Fact]
         public void StartWithNoServerRunsOnStartAndTheConnectionWatchStopsTheService()
         {
-            using (var files = new SettingsFile(Jobs.Folders(MonitoringMethod: "0"), "http://localhost:1/PDFPrintServiceCSSOAP"))
+            using (var files = new SettingsFile(Jobs.Xml(), "http://localhost:1/PDFPrintServiceCSSOAP"))
             {
                 new Service().Start();
-                Assert.True(Wait.Until(() => files.JobAttribute("NextScan") == "Missing", 30), "OnStop did not run");
-                Assert.Equal("", files.JobAttribute("PreviousScan"));
+                Assert.True(Wait.Until(() => files.JobAttribute("NextScan") == "Missing" && files.JobAttribute("PreviousScan") == "", 30), "OnStop did not run");
             }
         }
     }
