@@ -317,8 +317,8 @@ namespace PDFPrintCSFM
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // The expanded archive folder is created before validation runs. Validation itself
-            // checks the raw archive text, not this expanded name.
+            // The expanded archive folder is created before validation runs, which checks that
+            // expanded name.
             CreateDirectory(NewName(txtArchiveFolder.Text));
             if (!IsErrorsFound())
             {
@@ -561,7 +561,7 @@ namespace PDFPrintCSFM
             else if (chkCopyToArchive.Checked)
             {
                 if (string.IsNullOrWhiteSpace(txtArchiveFolder.Text)
-                    || !Directory.Exists(txtArchiveFolder.Text))
+                    || !Directory.Exists(NewName(txtArchiveFolder.Text)))
                 {
                     MessageBoxEx.Show(this, Properties.Resources.mesSelectArchiveFolder, AppName, MessageBoxButtons.OK,
                         MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
