@@ -160,7 +160,14 @@ namespace Service.Tests
     /// </summary>
     class Service : PDFPrintCSFMService
     {
-        public void Start() { OnStart(new string[0]); }
+        /// <summary>
+        /// OnStart; then waits for the dispatcher's start, which builds the shared static client.
+        /// </summary>
+        public void Start()
+        {
+            OnStart(new string[0]);
+            ((Thread)typeof(PDFPrintCSFMService).GetField("JobThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this)).Join();
+        }
         public void End() { OnStop(); }
     }
 }
