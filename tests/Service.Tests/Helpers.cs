@@ -139,7 +139,7 @@ namespace Service.Tests
             JobsDispatcher.Client = null;
             Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
             if (File.Exists(Path)) saved = File.ReadAllText(Path);
-            File.WriteAllText(Path, $"<JOBS>{jobs}<settings ServiceUrl=\"{serviceUrl}\" UserName=\"\" Password=\"\" MaxThreads=\"2\" Lang=\"en-US\" {settings}/></JOBS>");
+            File.WriteAllText(Path, $"<JOBS>{jobs}<settings ServiceUrl=\"{serviceUrl}\" UserName=\"\" Password=\"\" MaxThreads=\"1\" Lang=\"en-US\" {settings}/></JOBS>");
         }
 
         public string JobAttribute(string name, int job = 0)
@@ -168,6 +168,14 @@ namespace Service.Tests
             OnStart(new string[0]);
             ((Thread)typeof(PDFPrintCSFMService).GetField("JobThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this)).Join();
         }
-        public void End() { OnStop(); }
+        /// <summary>
+        /// OnStop; then waits for the connection watch, whose last call could else stop the service
+        /// a second time into the next test.
+        /// </summary>
+        public void End()
+        {
+            OnStop();
+            ((Thread)typeof(PDFPrintCSFMService).GetField("ThreadTestingConnection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this)).Join();
+        }
     }
 }

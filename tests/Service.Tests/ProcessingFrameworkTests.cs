@@ -10,13 +10,6 @@ namespace Service.Tests
 {
     public class ProcessingFrameworkTests
     {
-        static string NewFolder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "pf" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         static List<string> Run(FolderMonitor monitor, Action<List<string>> act, int seconds)
         {
             var found = new List<string>();
@@ -36,7 +29,7 @@ namespace Service.Tests
         [Fact]
         public void FilterHandsOverNewFilesThatMatchAMask()
         {
-            string dir = NewFolder();
+            string dir = new Dir().Path;
             File.WriteAllText(Path.Combine(dir, "old.pdf"), "x");
             var found = Run(new FolderMonitor { MonitorType = FolderMonitorType.Filter, RootFolder = dir, Filter = "inv*.pdf,*.pfl" }, list =>
             {
@@ -51,7 +44,7 @@ namespace Service.Tests
         [Fact]
         public void BlockHandsOverAtMostBlockSizeFilesAPassAndEachFileOnce()
         {
-            string dir = NewFolder();
+            string dir = new Dir().Path;
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
             for (int i = 0; i < 3; i++) File.WriteAllText(Path.Combine(dir, i + ".pdf"), "x");
             File.WriteAllText(Path.Combine(dir, "sub", "deep.pdf"), "x");

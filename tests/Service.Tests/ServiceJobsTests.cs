@@ -107,7 +107,8 @@ namespace Service.Tests
                 {
                     var service = new Service();
                     service.Start();
-                    Assert.True(Wait.Until(() => Enumerable.Range(0, 3).All(i => File.Exists(server.Output["block" + i + ".pdf"])), 30));
+                    Assert.True(Wait.Until(() => Enumerable.Range(0, 3).All(i => File.Exists(server.Output["block" + i + ".pdf"])), 30),
+                        "printed: " + string.Join(",", Directory.GetFiles(server.Output.Path)) + "; left: " + string.Join(",", Directory.GetFiles(input.Path)));
                     service.End();
                 }
             }
