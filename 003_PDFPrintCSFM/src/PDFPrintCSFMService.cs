@@ -189,7 +189,7 @@ namespace PDFPrintCSFM
                 string lang = DictionarySetting["Lang"];
                 // "de-DE" is used as given; any value other than "de-DE" or "en-US" follows the
                 // machine UI culture when that is German; everything else becomes "en-US".
-                CultureInfo ci = new CultureInfo((lang== "de-DE" ? "de-DE" : (lang != "de-DE" && lang != "en-US" && language.Substring(0, 2)=="de") ? "de-DE" : "en-US"));
+                CultureInfo ci = new CultureInfo((lang== "de-DE" ? "de-DE" : (lang != "de-DE" && lang != "en-US" && language.StartsWith("de")) ? "de-DE" : "en-US"));
                 Thread.CurrentThread.CurrentCulture = ci;
                 Thread.CurrentThread.CurrentUICulture = ci;
                 JobThread.CurrentCulture = ci;

@@ -139,7 +139,7 @@ namespace Service.Tests
             JobsDispatcher.Client = null;
             Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
             if (File.Exists(Path)) saved = File.ReadAllText(Path);
-            File.WriteAllText(Path, $"<JOBS>{jobs}<settings ServiceUrl=\"{serviceUrl}\" UserName=\"\" Password=\"\" MaxThreads=\"1\" Lang=\"en-US\" {settings}/></JOBS>");
+            File.WriteAllText(Path, $"<JOBS>{jobs}<settings ServiceUrl=\"{serviceUrl}\" UserName=\"\" Password=\"\" MaxThreads=\"1\" {settings}/></JOBS>");
         }
 
         public string JobAttribute(string name, int job = 0)
