@@ -106,10 +106,8 @@ namespace Service.Tests
 
         public static string Xml(params string[] pairs)
         {
-            return "<job " + string.Concat(Attributes(pairs).Select(a => a.Key + "=\"" + SecurityElementEscape(a.Value) + "\" ")) + "/>";
+            return "<job " + string.Concat(Attributes(pairs).Select(a => a.Key + "=\"" + System.Security.SecurityElement.Escape(a.Value) + "\" ")) + "/>";
         }
-
-        static string SecurityElementEscape(string s) { return System.Security.SecurityElement.Escape(s); }
 
         /// <summary>
         /// One row of text columns, as the dispatcher reads every value through ToString.

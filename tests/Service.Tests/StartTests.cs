@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Threading;
-using System.Xml;
 using PDFPrintCSFM;
 using Xunit;
 
