@@ -582,7 +582,11 @@ namespace PDFPrintCSFM
         {
             try
             {
-                return client.GetStatus(JobGuId);
+                // One call at a time on the shared client, as in UploadJobAsync.
+                lock (client)
+                {
+                    return client.GetStatus(JobGuId);
+                }
             }
             catch
             {
@@ -628,8 +632,14 @@ namespace PDFPrintCSFM
                 bool deleteTransportFile = false;
                 try
                 {
-                    var jobResult = client.UploadJobEx8(Data.Ext.ToUpper(), Data.SettingsName, Data.GfiName,
-                        Data.MaxPages, Data.AdditionalOutput, Data.Label, Data.Priority, File.ReadAllBytes(transportFileName));
+                    ServiceReference1.UploadJobResult jobResult;
+                    // The worker threads share one client, and Mono's client fills an operation's
+                    // serializer cache without a lock, so its calls are made one at a time.
+                    lock (client)
+                    {
+                        jobResult = client.UploadJobEx8(Data.Ext.ToUpper(), Data.SettingsName, Data.GfiName,
+                            Data.MaxPages, Data.AdditionalOutput, Data.Label, Data.Priority, File.ReadAllBytes(transportFileName));
+                    }
                     // The id is stored whenever the server returns one, so the status of an
                     // upload without pages is asked for too and reported as failed.
                     if (!string.IsNullOrEmpty(jobResult.JobGuid))

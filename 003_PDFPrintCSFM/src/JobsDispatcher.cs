@@ -242,6 +242,9 @@ namespace PDFPrintCSFM
                             Client.ClientCredentials.UserName.Password = Password;
                         }
                     }
+                    // The client is shared by all worker threads, so it is opened here, before
+                    // they start, rather than implicitly by several first calls at once.
+                    Client.Open();
                 }
             }
             catch (Exception ex)

@@ -137,7 +137,7 @@ namespace Service.Tests
             JobsDispatcher.Client = null;
             Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
             if (File.Exists(Path)) saved = File.ReadAllText(Path);
-            File.WriteAllText(Path, $"<JOBS>{jobs}<settings ServiceUrl=\"{serviceUrl}\" UserName=\"\" Password=\"\" MaxThreads=\"1\" {settings}/></JOBS>");
+            File.WriteAllText(Path, $"<JOBS>{jobs}<settings ServiceUrl=\"{serviceUrl}\" UserName=\"\" Password=\"\" MaxThreads=\"4\" {settings}/></JOBS>");
         }
 
         public string JobAttribute(string name, int job = 0)
@@ -156,8 +156,9 @@ namespace Service.Tests
     /// <summary>
     /// The service as mono-service drives it: OnStart, then OnStop.
     /// </summary>
-    class Service : PDFPrintCSFMService
+    class Service : PDFPrintCSFMService, IDisposable
     {
+        bool ended;
         /// <summary>
         /// OnStart; then waits for the dispatcher's start, which builds the shared static client.
         /// </summary>
@@ -172,8 +173,16 @@ namespace Service.Tests
         /// </summary>
         public void End()
         {
+            ended = true;
             OnStop();
             ((Thread)typeof(PDFPrintCSFMService).GetField("ThreadTestingConnection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this)).Join();
+        }
+        /// <summary>
+        /// Ends a service that a failed check left running, so the test run can end.
+        /// </summary>
+        public new void Dispose()
+        {
+            if (!ended) End();
         }
     }
 }

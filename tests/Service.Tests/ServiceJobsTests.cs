@@ -45,6 +45,26 @@ namespace Service.Tests
         }
 
         [Fact]
+        public void ATimetablePassPrintsEveryFileWhenItHasMoreFilesThanWorkerThreads()
+        {
+            using (var server = new Server())
+            {
+                var input = new Dir();
+                for (int i = 0; i < 12; i++) input.Pdf("many" + i + ".pdf");
+                using (new SettingsFile(Jobs.Xml("PathToInputFolder=" + input.Path), server.Url))
+                using (var service = new Service())
+                {
+                    service.Start();
+                    // Files get lost only when the workers' first calls meet; an unopened client is that race's cause.
+                    Assert.Equal(System.ServiceModel.CommunicationState.Opened, JobsDispatcher.Client.State);
+                    Assert.True(Wait.Until(() => Directory.GetFiles(server.Output.Path).Length == 12 && Directory.GetFiles(input.Path).Length == 0, 40),
+                        "printed: " + Directory.GetFiles(server.Output.Path).Length + "; left: " + string.Join(",", Directory.GetFiles(input.Path)));
+                    service.End();
+                }
+            }
+        }
+
+        [Fact]
         public void ScanDateScansOnceDailyOrWeeklyAndWritesTheNextScan()
         {
             while (DateTime.Now.Second > 40) Thread.Sleep(1000);
@@ -58,8 +78,8 @@ namespace Service.Tests
                     Jobs.Xml("ID=3", "PathToInputFolder=" + input, "ScanInterval=False", "ScanDate=" + Date(now), "IsWeekly=True") +
                     Jobs.Xml("ID=4", "PathToInputFolder=" + input, "ScanInterval=False", "ScanDate=" + Date(later));
                 using (var file = new SettingsFile(jobs, server.Url))
+                using (var service = new Service())
                 {
-                    var service = new Service();
                     service.Start();
                     Assert.True(Wait.Until(() => file.JobAttribute("NextScan", 3) != "", 15));
                     Assert.Equal("Never", file.JobAttribute("NextScan", 0));
@@ -81,8 +101,8 @@ namespace Service.Tests
                 string jobs = Jobs.Xml("ID=1", "JobName=Now", "MonitoringMethod=1", "PathToInputFolder=" + now.Path) +
                     Jobs.Xml("ID=2", "JobName=Delayed", "MonitoringMethod=1", "DelaySeconds=2", "PathToInputFolder=" + delayed.Path);
                 using (new SettingsFile(jobs, server.Url))
+                using (var service = new Service())
                 {
-                    var service = new Service();
                     service.Start();
                     Thread.Sleep(2000);
                     File.Move(staging.Pdf("first.pdf"), now["first.pdf"]);
@@ -104,8 +124,8 @@ namespace Service.Tests
                 var input = new Dir();
                 for (int i = 0; i < 3; i++) input.Pdf("block" + i + ".pdf");
                 using (new SettingsFile(Jobs.Xml("MonitoringMethod=2", "BlockSize=2", "PathToInputFolder=" + input.Path), server.Url))
+                using (var service = new Service())
                 {
-                    var service = new Service();
                     service.Start();
                     Assert.True(Wait.Until(() => Enumerable.Range(0, 3).All(i => File.Exists(server.Output["block" + i + ".pdf"])), 30),
                         "printed: " + string.Join(",", Directory.GetFiles(server.Output.Path)) + "; left: " + string.Join(",", Directory.GetFiles(input.Path)));
