@@ -77,7 +77,9 @@ namespace PDFPrintCSFM
                     Client.ClientCredentials.UserName.UserName = userName;
                     Client.ClientCredentials.UserName.Password = password;
                 }
-                Profiles.AddRange(Client.GetSettingsNames());
+                // The call runs on a pool thread: on the window's thread, Mono's HttpWebRequest can
+                // post the reply to that same thread while it waits, and the call hangs until its timeout.
+                Profiles.AddRange(System.Threading.Tasks.Task.Run(() => Client.GetSettingsNames()).Result);
             }
             catch
             {
