@@ -19,6 +19,8 @@ namespace PDFPrintCSFM
     {
         private Dictionary<string, Job> jobs = new Dictionary<string, Job>();
         public Dictionary<string, int> Counters = new Dictionary<string, int>();
+        // Job name -> file-name template, empty where the row does not use one.
+        private Dictionary<string, string> Templates = new Dictionary<string, string>();
 
         private int _numThreads;
         internal static ServiceReference1.WSTService2Client Client = null;
@@ -140,6 +142,11 @@ namespace PDFPrintCSFM
                         {
                             curJob.Id = ProcessId.ID;
                             curJob.ProcessingTimeout = ProcessingTimeout;
+                            // The file-name template and its count are taken once as well; the
+                            // count moves on only for a file that gets a templated name.
+                            curJob.Template = Templates[curJob.JobName];
+                            if (!string.IsNullOrWhiteSpace(curJob.Template))
+                                curJob.Counter = Counters[curJob.JobName]++;
                         }
                         // Working is set while jobs is locked, so two worker threads cannot claim
                         // the same job. ProcessJobs clears it after each step.
@@ -388,6 +395,7 @@ namespace PDFPrintCSFM
                 Dictionary<string, Job> _jobs = new Dictionary<string, Job>();
                 for (int i = 0; i < folders.Rows.Count; i++)
                 {
+                    SetTemplate(folders.Rows[i]);
                     string pathToInputFolder = folders.Rows[i]["PathToInputFolder"].ToString();
                     bool deleteInFile = Convert.ToBoolean(folders.Rows[i]["DeleteInFile"].ToString());
                     bool deleteInPFLsFile = folders.Rows[i]["DeleteInPFLsFile"].ToString().ToLower() == true.ToString().ToLower();
@@ -493,8 +501,24 @@ namespace PDFPrintCSFM
                 }
             }
         }
+        /// <summary>
+        /// Keeps the row's file-name template for its jobs and seeds the job name's count from
+        /// the row the first time, so OnStop saves where the numbering stands.
+        /// </summary>
+        private void SetTemplate(DataRow row)
+        {
+            string jobName = row["JobName"].ToString();
+            lock (jobs)
+            {
+                Templates[jobName] = Convert.ToBoolean(row["UseTemplateForTheFileName"].ToString()) ? row["TemplateForTheFileName"].ToString() : "";
+                if (!Counters.ContainsKey(jobName))
+                    Counters[jobName] = Convert.ToInt32(row["Counter"].ToString());
+            }
+        }
+
         public void CreateJobs(DataRow dr, string detectedFile)
         {
+            SetTemplate(dr);
             string pathToInputFolder = dr["PathToInputFolder"].ToString();
             bool deleteInFile = Convert.ToBoolean(dr["DeleteInFile"].ToString());
             bool deleteInPFLsFile = dr["DeleteInPFLsFile"].ToString().ToLower() == true.ToString().ToLower();

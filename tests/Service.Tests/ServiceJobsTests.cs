@@ -65,6 +65,27 @@ namespace Service.Tests
         }
 
         [Fact]
+        public void TheFileNameTemplateNumbersEachUploadFromTheJobsCounterAndStopSavesTheNextCount()
+        {
+            using (var server = new Server())
+            {
+                var input = new Dir();
+                input.Pdf("a.pdf");
+                input.Pdf("b.pdf");
+                using (var file = new SettingsFile(Jobs.Xml("PathToInputFolder=" + input.Path, "UseTemplateForTheFileName=True",
+                    "TemplateForTheFileName=%JOB_NAME%_%COUNTER%.%ORIGEXT%", "Counter=7"), server.Url))
+                using (var service = new Service())
+                {
+                    service.Start();
+                    Assert.True(Wait.Until(() => Directory.GetFiles(input.Path).Length == 0, 30));
+                    Assert.Equal(new[] { "Job1_7.pdf", "Job1_8.pdf" }, Directory.GetFiles(server.Output.Path).Select(Path.GetFileName).OrderBy(n => n));
+                    service.End();
+                    Assert.Equal("9", file.JobAttribute("Counter"));
+                }
+            }
+        }
+
+        [Fact]
         public void ScanDateScansOnceDailyOrWeeklyAndWritesTheNextScan()
         {
             while (DateTime.Now.Second > 40) Thread.Sleep(1000);
