@@ -178,7 +178,7 @@ namespace Service.Tests
             ((Thread)typeof(PDFPrintCSFMService).GetField("ThreadTestingConnection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(this)).Join();
         }
         /// <summary>
-        /// Ends a service that a failed check left running, so the test run can end.
+        /// Ends the service unless End already has, also after a failed check, so the run can end.
         /// </summary>
         public new void Dispose()
         {

@@ -25,8 +25,8 @@ namespace Service.Tests
                 using (var file = new SettingsFile(Jobs.Xml("PathToInputFolder=" + input.Path, "PathToErrorsFolder=" + errors.Path, "ParseSubfolders=True",
                     "DeleteFolderStructure=True", "UseArchiveFolder=True", "PathToArchiveFolder=" + archive.Path + "/%JOB_NAME%_%PROFILE%",
                     "KeepSubfolderStructureForArchive=True"), server.Url, $"IsUsingLog=\"true\" LogType=\"0\" LogFolder=\"{log.Path}\" LogName=\"log\""))
+                using (var service = new Service())
                 {
-                    var service = new Service();
                     service.Start();
                     Assert.True(Wait.Until(() => File.Exists(server.Output["a.pdf"]) && File.Exists(server.Output["b.pdf"]) && !Directory.Exists(input["sub"]), 40));
                     Assert.True(File.Exists(archive["Job1_Default/sub/b.pdf"]));
@@ -59,7 +59,6 @@ namespace Service.Tests
                     Assert.Equal(System.ServiceModel.CommunicationState.Opened, JobsDispatcher.Client.State);
                     Assert.True(Wait.Until(() => Directory.GetFiles(server.Output.Path).Length == 12 && Directory.GetFiles(input.Path).Length == 0, 40),
                         "printed: " + Directory.GetFiles(server.Output.Path).Length + "; left: " + string.Join(",", Directory.GetFiles(input.Path)));
-                    service.End();
                 }
             }
         }
@@ -107,7 +106,6 @@ namespace Service.Tests
                     Assert.Equal(now.AddDays(1).ToString("dd.MM.yyyy HH:mm"), file.JobAttribute("NextScan", 1));
                     Assert.Equal(now.AddDays(7).ToString("dd.MM.yyyy HH:mm"), file.JobAttribute("NextScan", 2));
                     Assert.Equal(later.ToString("dd.MM.yyyy HH:mm"), file.JobAttribute("NextScan", 3));
-                    service.End();
                 }
             }
         }
@@ -132,7 +130,6 @@ namespace Service.Tests
                     Assert.True(Wait.Until(() => File.Exists(server.Output["first.pdf"]) && File.Exists(server.Output["listed.pdf"]), 20));
                     Assert.True(Wait.Until(() => !File.Exists(now["list.pfl"]) && !File.Exists(listed), 10));
                     Assert.True(Wait.Until(() => File.Exists(server.Output["late.pdf"]), 20));
-                    service.End();
                 }
             }
         }
@@ -150,7 +147,6 @@ namespace Service.Tests
                     service.Start();
                     Assert.True(Wait.Until(() => Enumerable.Range(0, 3).All(i => File.Exists(server.Output["block" + i + ".pdf"])), 30),
                         "printed: " + string.Join(",", Directory.GetFiles(server.Output.Path)) + "; left: " + string.Join(",", Directory.GetFiles(input.Path)));
-                    service.End();
                 }
             }
         }
