@@ -47,9 +47,9 @@ namespace PDFPrintCSFM
         }
 
         /// <summary>
-        /// Returns path unchanged when the file exists; otherwise returns a default file under
-        /// CommonApplicationData, or an empty string with ResultCode set to Error if that folder
-        /// cannot be created.
+        /// Returns path unchanged when it is given, creating its folder when missing; with no path
+        /// it returns the default file under CommonApplicationData. If the folder cannot be
+        /// created it returns an empty string with ResultCode set to Error.
         /// </summary>
         private string PathToXml(string path)
         {
@@ -58,11 +58,9 @@ namespace PDFPrintCSFM
             if (!File.Exists(path))
             {
                 var dir = "";
-                // This branch runs only when the file is missing, so File.Exists here is always
-                // false and dir always takes the CommonApplicationData default.
-                if (!String.IsNullOrEmpty(path) && File.Exists(path))
+                if (!String.IsNullOrEmpty(path))
                 {
-                    dir = Path.GetDirectoryName(path);
+                    dir = Path.GetDirectoryName(Path.GetFullPath(path));
                 }
                 else
                 {
@@ -85,10 +83,11 @@ namespace PDFPrintCSFM
                     }
                 }
 
-                // A caller-supplied path to a file that does not yet exist is replaced by the
-                // default file, not created.
-                path = dir +
-                       string.Format("\\{0}.xml", Resources.AppName);
+                // A caller-supplied path to a file that does not yet exist is kept, so the file is
+                // created there.
+                if (String.IsNullOrEmpty(path))
+                    path = dir +
+                           string.Format("\\{0}.xml", Resources.AppName);
             }
             return path;
         }
@@ -143,9 +142,10 @@ namespace PDFPrintCSFM
                         File.Replace(xmlTmp, path, xmlBack, true);
                     }
                 }
-                catch
+                catch (Exception e)
                 {
-
+                    Error = e.Message;
+                    ResultCode = EnumResultCode.Error;
                 }
             }
         }
@@ -225,6 +225,8 @@ namespace PDFPrintCSFM
         internal void ReadXml(string path = "")
         {
             path = PathToXml(path);
+            // On a folder error there is no file to read, and the job table stays as it was.
+            if (ResultCode == EnumResultCode.Error) return;
             XmlDocument xmlDoc = new XmlDocument();
 
             // The backup name must match the one WriteXml creates.
@@ -314,18 +316,17 @@ namespace PDFPrintCSFM
                         var ckUseFilter = GetAttributeValue(jobs, "UseFilter").ToUpper() == "TRUE";
                         var filter = GetAttributeValue(jobs, "Filter");
 
+                        // A missing or bad value keeps the default: 2 here, Counter 1 and
+                        // BlockSize 1000 below.
                         var opKindOfSortings = 2;
-                        // TryParse sets the out value to 0 on failure, so the 2 here never
-                        // survives a missing value; the same holds for Counter 1 and BlockSize
-                        // 1000 below.
-                        int.TryParse(GetAttributeValue(jobs, "KindOfSort"), out opKindOfSortings);
+                        if (!int.TryParse(GetAttributeValue(jobs, "KindOfSort"), out opKindOfSortings)) opKindOfSortings = 2;
 
                         var ckAscending = GetAttributeValue(jobs, "Ascending").ToUpper() == "TRUE";
 
                         var ckUseTemplate = GetAttributeValue(jobs, "UseTemplateForTheFileName").ToUpper() == "TRUE";
                         var template = GetAttributeValue(jobs, "TemplateForTheFileName");
                         var counter = 1;
-                        int.TryParse(GetAttributeValue(jobs, "Counter"), out counter);
+                        if (!int.TryParse(GetAttributeValue(jobs, "Counter"), out counter)) counter = 1;
 
                         var ckUseArchive = GetAttributeValue(jobs, "UseArchiveFolder").ToUpper() == "TRUE";
                         var archiveFolder = GetAttributeValue(jobs, "PathToArchiveFolder");
@@ -341,7 +342,7 @@ namespace PDFPrintCSFM
                         int.TryParse(GetAttributeValue(jobs, "DelaySeconds"), out delaySeconds);
 
                         var blockSize = 1000;
-                        int.TryParse(GetAttributeValue(jobs, "BlockSize"), out blockSize);
+                        if (!int.TryParse(GetAttributeValue(jobs, "BlockSize"), out blockSize)) blockSize = 1000;
 
                         var scanInterval = GetAttributeValue(jobs, "ScanInterval").ToUpper() == "TRUE";
                         var timeInterval = 0;

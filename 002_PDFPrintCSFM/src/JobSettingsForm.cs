@@ -149,7 +149,8 @@ namespace PDFPrintCSFM
             //Time interval.
             updMin.Value = ToInt(dr["TimeInterval"].ToString(), 1);
             //Date and time for start scan.
-            DateTimePickerSetValue(dateTimePicker_DateTimeForStart, dr["ScanDate"].ToString());
+            // Read in the invariant culture that btnOK_Click writes it in.
+            DateTimePickerSetValue(dateTimePicker_DateTimeForStart, dr["ScanDate"].ToString(), CultureInfo.InvariantCulture);
             //Daily.
             chkDaily.Checked = ToBool(dr["IsDaily"].ToString());
             //Weekly.
@@ -174,16 +175,17 @@ namespace PDFPrintCSFM
             updWaitingTime.Value = ToInt(dr["WaitingTime"].ToString());
         }
         /// <summary>
-        /// Sets the picker only when the text parses to a date inside the picker's allowed range.
-        /// Any exception from setting the value is swallowed, and the picker keeps what it had.
+        /// Sets the picker only when the text parses to a date inside the picker's allowed range,
+        /// in the given culture or else the current one. Any exception from setting the value is
+        /// swallowed, and the picker keeps what it had.
         /// </summary>
-        private static void DateTimePickerSetValue(DateTimePicker dtp, string value)
+        private static void DateTimePickerSetValue(DateTimePicker dtp, string value, IFormatProvider culture = null)
         {
             var date = DateTime.Now;
             // When parsing fails, TryParse sets date to DateTime.MinValue. That is below the
             // picker's MinDate, so the picker keeps its current value instead of taking the
             // fallback.
-            DateTime.TryParse(value, out date);
+            DateTime.TryParse(value, culture, DateTimeStyles.None, out date);
             if (date >= dtp.MinDate && date <= dtp.MaxDate)
                 try
                 {

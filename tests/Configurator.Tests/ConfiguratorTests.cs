@@ -1,8 +1,10 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using PDFPrintCSFM;
 using Xunit;
@@ -148,13 +150,16 @@ namespace Configurator.Tests
         {
             string input = NewFolder();
             using (var server = new Server())
-            using (var file = new SettingsFile(SettingsFile.Job("1", "Old", input, "UseFilter=\"False\""), $"ServiceUrl=\"{server.Url}\" MaxThreads=\"1\""))
+            using (var file = new SettingsFile(SettingsFile.Job("1", "Old", input, "UseFilter=\"False\" ScanDate=\"12/1/2026 02:30:00 PM\""), $"ServiceUrl=\"{server.Url}\" MaxThreads=\"1\""))
             {
                 Ui.Run(() =>
                 {
+                    // A culture that puts the day first and has no AM/PM reads the stored scan date all the same.
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
                     var main = Open();
                     Ui.When<JobSettingsForm>(_ => true, dialog =>
                     {
+                        Assert.Equal(new DateTime(2026, 12, 1, 14, 30, 0), Ui.Find<DateTimePicker>(dialog, "dateTimePicker_DateTimeForStart").Value);
                         Assert.Equal("Old", Ui.Find<TextBox>(dialog, "txtJobName").Text);
                         Assert.Equal(input, Ui.Find<TextBox>(dialog, "txtInputFolder").Text);
                         Assert.Equal("Default", Ui.Find<ComboBox>(dialog, "cmbProfiles").Text);
@@ -166,7 +171,7 @@ namespace Configurator.Tests
                     main.Close();
                 });
                 var job = file.Elements("job").Single();
-                Assert.Equal(new[] { "Old", "True", "inv*" }, new[] { "JobName", "UseFilter", "Filter" }.Select(job.GetAttribute));
+                Assert.Equal(new[] { "Old", "True", "inv*", "12/1/2026 02:30:00 PM" }, new[] { "JobName", "UseFilter", "Filter", "ScanDate" }.Select(job.GetAttribute));
             }
         }
 
@@ -217,6 +222,26 @@ namespace Configurator.Tests
                     Assert.True(File.Exists(file.FilePath));
                 });
             }
+        }
+
+        [Fact]
+        public void AGivenPathIsWrittenThereAndAFailedSaveOrFolderSetsTheError()
+        {
+            string path = Path.Combine(NewFolder(), "jobs.xml");
+            var jobs = new DataTable();
+            jobs.Columns.Add("JobName");
+            jobs.Rows.Add("Given");
+            var cxml = new ClassXml { DtJobs = jobs };
+            cxml.WriteXml(path);
+            Assert.Contains("Given", File.ReadAllText(path));
+            Assert.Equal(ClassXml.EnumResultCode.Success, cxml.ResultCode);
+
+            Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(path), "jobs_tmp.xml"));
+            cxml.WriteXml(path);
+            Assert.Equal(ClassXml.EnumResultCode.Error, cxml.ResultCode);
+
+            cxml.ReadXml(Path.Combine(path, "sub", "jobs.xml"));
+            Assert.Equal(ClassXml.EnumResultCode.Error, cxml.ResultCode);
         }
     }
 }
