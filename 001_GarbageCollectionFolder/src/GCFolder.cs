@@ -41,7 +41,11 @@ namespace GarbageCollection.Folder
 		{
 			DirectoryInfo d = new DirectoryInfo(path);
 			ParentFolder = path; 
-			dirs = d.GetDirectories();
+			// A folder removed or unreadable meanwhile is still queued; its passes find nothing.
+			try
+			{ dirs = d.GetDirectories(); }
+			catch (IOException) { }
+			catch (UnauthorizedAccessException) { }
 			Working = false;
 			Status = jobStatus.collected;
 		}
@@ -49,7 +53,12 @@ namespace GarbageCollection.Folder
 		public void GetFolders(string path)
 		{
 			DirectoryInfo d= new DirectoryInfo(path);
-			DirectoryInfo[] listDirs = d.GetDirectories();
+			DirectoryInfo[] listDirs;
+			// A folder removed, unreadable or locked meanwhile has no subfolders to clean.
+			try
+			{ listDirs = d.GetDirectories(); }
+			catch (IOException) { return; }
+			catch (UnauthorizedAccessException) { return; }
 
 			foreach (DirectoryInfo info in listDirs) 
 			{
@@ -134,6 +143,9 @@ namespace GarbageCollection.Folder
 									i--;
 									continue;
 								}
+								// An unreadable or locked folder is kept for the next pass.
+								catch (IOException) { continue; }
+								catch (UnauthorizedAccessException) { continue; }
 							if (files.Length == 0)
 							{
 								try
@@ -143,6 +155,7 @@ namespace GarbageCollection.Folder
 									Directory.Delete(childFolder.fullPath, false);
 									childFolder.deleted = true;
 									Listfolders.RemoveAt(i);
+									i--;
 								}
 								catch  {}
 							}
@@ -172,6 +185,12 @@ namespace GarbageCollection.Folder
 		public void Stop()
 		{
 			shouldStop = true;
+			// A job in its passes stops at the next one, so a worker does not run all of them first.
+			lock (folders)
+			{
+				foreach (Folder folder in folders.Values)
+					folder.shouldStop = true;
+			}
 			// Waits for the coordinator, which itself waits for every worker, before jobs are
 			// cleared.
 			if (collectFilesThread != null)

@@ -16,10 +16,18 @@ namespace Service.Tests
             Directory.CreateDirectory(root["keep/empty"]);
             root.Write("keep/x.txt", "x");
             var gc = new GCFolder { MaxThreads = 1 };
+            // A folder removed while it waits in the queue, and queued again, is passed over.
+            string gone = new Dir().Path;
+            gc.CreateJobs(new List<string> { gone });
+            Directory.Delete(gone);
+            gc.CreateJobs(new List<string> { gone });
             gc.Start();
             gc.CreateJobs(new List<string> { root.Path });
             bool removed = Wait.Until(() => !Directory.Exists(root["a"]) && !Directory.Exists(root["keep/empty"]), 15);
+            // Stop ends the job in its passes over "keep", which never empties.
+            var stopping = System.Diagnostics.Stopwatch.StartNew();
             gc.Stop();
+            Assert.True(stopping.Elapsed < System.TimeSpan.FromSeconds(2), "Stop took " + stopping.Elapsed);
             Assert.True(removed);
             Assert.True(File.Exists(root["keep/x.txt"]));
             Assert.True(Directory.Exists(root.Path));
