@@ -79,15 +79,14 @@ namespace PDFPrintCSFM
             // Success is reset on each call. Only a failure to create the directory sets Error.
             ResultCode = enumResultCode.Success;
 
-            // When the given path does not exist, the file falls back to
-            // CommonApplicationData\BasicComponent\AppName. The inner File.Exists check is false
-            // inside this branch, so the common data folder is always used.
+            // A given path that does not exist yet is kept and its folder created; with no path
+            // the file falls back to CommonApplicationData\BasicComponent\AppName.
             if (!File.Exists(path))
             {
                 string dir = "";
-                if (!String.IsNullOrEmpty(path) && File.Exists(path))
+                if (!String.IsNullOrEmpty(path))
                 {
-                    dir = Path.GetDirectoryName(path);
+                    dir = Path.GetDirectoryName(Path.GetFullPath(path));
                 }
                 else
                 {
@@ -110,7 +109,8 @@ namespace PDFPrintCSFM
                 }
                 // Example: a dir of C:\ProgramData\A\B with AppName "B" gives
                 // C:\ProgramData\A\B\B.xml.
-                path = dir + String.Format("\\{0}.xml", Properties.Resources.AppName);
+                if (String.IsNullOrEmpty(path))
+                    path = dir + String.Format("\\{0}.xml", Properties.Resources.AppName);
             }
 
             return path;
@@ -172,6 +172,8 @@ namespace PDFPrintCSFM
 
                 }
             }
+            // Neither the file nor its backup could be read: there is nothing to set.
+            if (doc.DocumentElement == null) return;
 
             XmlElement root = doc.DocumentElement.ParentNode["JOBS"];
             doc.AppendChild(root);
@@ -203,9 +205,10 @@ namespace PDFPrintCSFM
                     File.Replace(temp, pathToXML, pathToXMLback, true);
                 }
             }
-            catch
+            catch (Exception e)
             {
-
+                error = e.Message;
+                ResultCode = enumResultCode.Error;
             }
         }
 
@@ -270,7 +273,8 @@ namespace PDFPrintCSFM
                 }
                 catch
                 {
-                    doc.Load(pathToXMLback);
+                    if (File.Exists(pathToXMLback))
+                        doc.Load(pathToXMLback);
                 }
             }
             else
@@ -287,6 +291,8 @@ namespace PDFPrintCSFM
                     }
                 }
             }
+            // Neither the file nor its backup could be read: there is nothing to set.
+            if (doc.DocumentElement == null) return;
 
             XmlElement root = doc.DocumentElement.ParentNode["JOBS"];
             doc.AppendChild(root);
@@ -317,9 +323,10 @@ namespace PDFPrintCSFM
                     File.Replace(temp, pathToXML, pathToXMLback, true);
                 }
             }
-            catch
+            catch (Exception e)
             {
-
+                error = e.Message;
+                ResultCode = enumResultCode.Error;
             }
         }        
         /// <summary>
@@ -329,6 +336,8 @@ namespace PDFPrintCSFM
         internal void UpdateXml(string path)
         {
             path = PathToXml(path);
+            // On a folder error there is no file to update.
+            if (ResultCode == enumResultCode.Error) return;
 
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
@@ -368,6 +377,8 @@ namespace PDFPrintCSFM
 
                 }
             }
+            // Neither the file nor its backup could be read: there is nothing to update.
+            if (doc.DocumentElement == null) return;
             XmlElement root = doc.DocumentElement.ParentNode["JOBS"];
             doc.AppendChild(root);
 
@@ -390,17 +401,20 @@ namespace PDFPrintCSFM
                 }
             }
             // This makes up to 5 attempts one second apart, in case the file is locked. After the
-            // fifth failure the changes are dropped without notice. This save writes the main file
-            // directly, without the temp file or backup.
+            // fifth failure the changes are dropped and error and ResultCode tell so. This save
+            // writes the main file directly, without the temp file or backup.
             for (int i = 1; i <= 5; i++)
             {
                 try
                 {
                     doc.Save(path);
+                    ResultCode = enumResultCode.Success;
                     break;
                 }
-                catch
+                catch (Exception e)
                 {
+                    error = e.Message;
+                    ResultCode = enumResultCode.Error;
                     System.Threading.Thread.Sleep(1000);
                     continue;
                 }
@@ -421,6 +435,8 @@ namespace PDFPrintCSFM
         {
 
             path = PathToXml(path);
+            // On a folder error there is no file to read, and DtJobs is left as it was.
+            if (ResultCode == enumResultCode.Error) return;
 
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
@@ -502,18 +518,17 @@ namespace PDFPrintCSFM
                         string filter = GetAttributeValue(el, "Filter", "");
 
 
-                        // TryParse overwrites this 2 with 0 when the attribute is missing or
-                        // invalid, so the initial value never survives. The same holds for Counter
-                        // 1 and BlockSize 1000.
+                        // A missing or invalid attribute keeps the default: 2 here, Counter 1 and
+                        // BlockSize 1000 below.
                         int kindOfSort = 2;
-                        int.TryParse(GetAttributeValue(el, "KindOfSort", ""), out kindOfSort);
+                        if (!int.TryParse(GetAttributeValue(el, "KindOfSort", ""), out kindOfSort)) kindOfSort = 2;
 
                         bool ascending = GetAttributeValue(el, "Ascending", "").ToUpper() == "TRUE" ? true : false;
                         bool useTemplateForTheFileName = GetAttributeValue(el, "UseTemplateForTheFileName", "").ToUpper() == "TRUE" ? true : false;
                         string templateForTheFileName = GetAttributeValue(el, "TemplateForTheFileName", "");
 
                         int counter = 1;
-                        int.TryParse(GetAttributeValue(el, "Counter", ""), out counter);
+                        if (!int.TryParse(GetAttributeValue(el, "Counter", ""), out counter)) counter = 1;
 
 
                         bool useArchiveFolder = GetAttributeValue(el, "UseArchiveFolder", "").ToUpper() == "TRUE" ? true : false;
@@ -530,7 +545,7 @@ namespace PDFPrintCSFM
                         int.TryParse(GetAttributeValue(el, "DelaySeconds", ""), out delaySeconds);
 
                         int blockSize = 1000;
-                        int.TryParse(GetAttributeValue(el, "BlockSize", ""), out blockSize);
+                        if (!int.TryParse(GetAttributeValue(el, "BlockSize", ""), out blockSize)) blockSize = 1000;
 
                         bool scanInterval = GetAttributeValue(el, "ScanInterval", "").ToUpper() == "TRUE" ? true : false;
                         int timeInterval = 0;

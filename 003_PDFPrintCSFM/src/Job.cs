@@ -169,6 +169,11 @@ namespace PDFPrintCSFM
         internal JobStatus Status { get; set; }
         private string Guid { get; set; }
         internal string Profile { get; set; }
+        /// <summary>
+        /// The temp copy's name, chosen when the copy is made, so the later stages find that copy
+        /// even when the template holds %TIME%.
+        /// </summary>
+        private string TempName { get; set; }
 
         /// <summary>
         /// Creates object for manage Job
@@ -259,7 +264,9 @@ namespace PDFPrintCSFM
         {
             // The temp copy carries the template name, but the archive and error folders use the
             // original name.
-            string newName = string.IsNullOrWhiteSpace(Template) ? CurrentFileName : NewName(CurrentFileName, Template);
+            if (Status == JobStatus.collected || TempName == null)
+                TempName = string.IsNullOrWhiteSpace(Template) ? CurrentFileName : NewName(CurrentFileName, Template);
+            string newName = TempName;
             string tempFolderPath = Path.Combine(Path.GetTempPath(), "GalviVel", Resources.AppName, Guid);
             string tempPath = Path.Combine(tempFolderPath, newName);
             if (Status == JobStatus.collected)
@@ -494,8 +501,10 @@ namespace PDFPrintCSFM
                 try
                 {
                     // The temp folder is removed before the input file is deleted. If the deletion
-                    // throws, the next retry finds the job still in the printed state.
-                    Directory.Delete(tempFolderPath, true);
+                    // throws, the next retry finds the job still in the printed state and the temp
+                    // folder already gone.
+                    if (Directory.Exists(tempFolderPath))
+                        Directory.Delete(tempFolderPath, true);
                     if (DeleteInFile)
                     {
                         File.Delete(FilePath);
@@ -619,8 +628,9 @@ namespace PDFPrintCSFM
         }
 
         /// <summary>
-        /// Runs synchronously despite its name, and every exception is swallowed. A failed upload
-        /// shows up only through the status that follows it.
+        /// Runs synchronously despite its name. An exception reaches the caller, which records it as
+        /// the attempt's error and tries the upload again, instead of asking for the status of an
+        /// upload that did not happen.
         /// </summary>
         private void UploadJobAsync(object data)
         {
@@ -654,6 +664,7 @@ namespace PDFPrintCSFM
             }
             catch
             {
+                throw;
             }
             finally
             {

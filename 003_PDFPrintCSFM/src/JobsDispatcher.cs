@@ -489,12 +489,12 @@ namespace PDFPrintCSFM
 
                 try
                 {
-                    // Merges newly found jobs with existing ones by file path. ToDictionary throws
-                    // on a duplicate key, and the empty catch then keeps the old dictionary, so
-                    // none of this pass's new jobs are added. Duplicates are avoided earlier
-                    // because only paths not already in jobs go into _jobs, and a repeated path
-                    // inside _jobs is dropped by its own try/catch.
-                    jobs = jobs.Concat(_jobs).ToDictionary(x => x.Key, x => x.Value);
+                    // Adds newly found jobs to the same dictionary, which is also the lock that
+                    // every other thread takes. Duplicates are avoided earlier because only paths
+                    // not already in jobs go into _jobs, and a repeated path inside _jobs is
+                    // dropped by its own try/catch.
+                    foreach (var newJob in _jobs)
+                        jobs.Add(newJob.Key, newJob.Value);
                 }
                 catch
                 {
@@ -626,8 +626,8 @@ namespace PDFPrintCSFM
             int waitingTime = Convert.ToInt32(dr["WaitingTime"].ToString());
             string profile = dr["Profile"].ToString();
 
-            // Each print list is read only once per path while the process is running, even if it
-            // is rewritten later. RegisterPfl adds it to PFLs before it is read, so a list that
+            // Each print list is read only once per path until DeletePfl removes it, even if it
+            // is rewritten meanwhile. RegisterPfl adds it to PFLs before it is read, so a list that
             // cannot be read is not tried again.
             if (!PFLs.ContainsKey(pathPfl))
             {
@@ -1014,13 +1014,14 @@ namespace PDFPrintCSFM
                 {
                     // Same rule as for trigger files: the print list stays on disk until no
                     // remaining job refers to it. Its only caller removes the finished job before
-                    // calling this.
+                    // calling this. Once deleted, a new list under its path is read again.
                     if (jobs.Any(x => x.Value?.PathPrintFilesList == path))
                         return;
                     try
                     {
                         File.SetAttributes(path, FileAttributes.Normal);
                         File.Delete(path);
+                        PFLs.Remove(path);
                     }
                     catch
                     {

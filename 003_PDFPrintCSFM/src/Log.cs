@@ -5,8 +5,9 @@ namespace PDFPrintCSFM
     class Log
     {
         /// <summary>
-        /// Appends one line to the log file and creates the folder and file when missing; an empty
-        /// path or a folder that cannot be created writes nothing.
+        /// Appends one line to the log file and creates the folder and file when missing; a name
+        /// without a folder is written in the current folder. An empty path or a folder that cannot
+        /// be created writes nothing.
         /// </summary>
         public void AddRecord(string pathLog, string error)
         {
@@ -14,7 +15,7 @@ namespace PDFPrintCSFM
             if (!string.IsNullOrWhiteSpace(pathLog))
             {
                 string folderLog = Path.GetDirectoryName(pathLog);
-                if (!Directory.Exists(folderLog))
+                if (!string.IsNullOrEmpty(folderLog) && !Directory.Exists(folderLog))
                 {
                     try
                     {

@@ -103,7 +103,7 @@ namespace PDFPrintCSFM
             {   int ProcessingTimeout = 120;
                 if (DictionarySetting.ContainsKey("ProcessingTimeout"))
                 {
-                    Int32.TryParse(DictionarySetting["ProcessingTimeout"], out ProcessingTimeout);
+                    if (!Int32.TryParse(DictionarySetting["ProcessingTimeout"], out ProcessingTimeout)) ProcessingTimeout = 120;
                 }
                 return ProcessingTimeout;
             }
@@ -324,6 +324,11 @@ namespace PDFPrintCSFM
                     break;
                 }
                 Thread.Sleep(2000);
+                // A stop during the wait ends the loop before another pass starts.
+                if (ShouldStop)
+                {
+                    break;
+                }
                 var dtPreset = from row in dtFolders.AsEnumerable() where ToBool(row["CheckForScan"].ToString()) && ToInt(row["MonitoringMethod"].ToString())== 0 select row;
                 if (dtPreset.Count() > 0)
                 {
@@ -578,9 +583,9 @@ namespace PDFPrintCSFM
         private void StartGc()
         {
             GCF.shouldStop = false;
-            // One collector thread for each active folder with DeleteFolderStructure. The cast
-            // throws if either column holds DBNull.
-            GCF.MaxThreads = dtFolders.AsEnumerable().Count(x => (bool)x["DeleteFolderStructure"] && (bool)x["CheckForScan"]);
+            // One collector thread for each active folder with DeleteFolderStructure; a missing
+            // value counts as false.
+            GCF.MaxThreads = dtFolders.AsEnumerable().Count(x => ToBool(x["DeleteFolderStructure"].ToString()) && ToBool(x["CheckForScan"].ToString()));
             GCF.Clear();
             GCF.Start();
         }
@@ -595,7 +600,7 @@ namespace PDFPrintCSFM
             {
                 for (int i = 0; i < dtFolders.Rows.Count; i++)
                 {
-                    if (Convert.ToBoolean(dtFolders.Rows[i]["DeleteFolderStructure"].ToString()) && ToBool(dtFolders.Rows[i]["CheckForScan"].ToString()) && dtFolders.Rows[i]["MonitoringMethod"].ToString()=="0" )
+                    if (ToBool(dtFolders.Rows[i]["DeleteFolderStructure"].ToString()) && ToBool(dtFolders.Rows[i]["CheckForScan"].ToString()) && dtFolders.Rows[i]["MonitoringMethod"].ToString()=="0" )
                     {
                         try
                         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using PDFPrintCSFM;
 using Xunit;
 
@@ -131,6 +132,30 @@ namespace Service.Tests
                 Assert.Single(log, line => line.Contains(";ERROR;"));
                 Assert.True(File.Exists(list));
             }
+        }
+
+        [Fact]
+        public void AFailedUploadIsTriedAgainWithTheCopyThatATimeTemplateNamed()
+        {
+            string url;
+            using (var down = new Server()) url = down.Url;
+            Dir input = new Dir(), output = new Dir();
+            input.Pdf("a.pdf");
+            string temp = Path.Combine(Path.GetTempPath(), "GalviVel", "PDFPrint-CS-FM");
+            JobsDispatcher.Client = null;
+            var dispatcher = new JobsDispatcher { ServiceUrl = url, ProcessingTimeout = 10 };
+            dispatcher.Start();
+            dispatcher.CreateJobs(Jobs.Table("PathToInputFolder=" + input.Path, "UseTemplateForTheFileName=True",
+                "TemplateForTheFileName=%TIME%_%ORIGNAME%.%ORIGEXT%", "MaxAttempts=3", "WaitingTime=3"));
+            // The first attempt copies the file, then finds no server; the server is back for the next one.
+            Assert.True(Wait.Until(() => Directory.Exists(temp) && Directory.GetFiles(temp, "*", SearchOption.AllDirectories).Any(), 10));
+            Thread.Sleep(1000);
+            var host = PrintServer.PrintServer.Start(url, output.Path, "Default");
+            bool printed = Wait.Until(() => Directory.GetFiles(output.Path).Length == 1 && Directory.GetFiles(input.Path).Length == 0, 20);
+            dispatcher.Stop();
+            host.Close();
+            Assert.True(printed, "printed: " + string.Join(",", Directory.GetFiles(output.Path)) + "; left: " + string.Join(",", Directory.GetFiles(input.Path)));
+            Assert.EndsWith("_a.pdf", Directory.GetFiles(output.Path).Single());
         }
 
         [Fact]

@@ -51,6 +51,22 @@ namespace Service.Tests
             File.Delete(path);
             new ClassXml().SetAttributeGroup("PreviousScan", "", path);
             Assert.Contains("NextScan=\"earlier\"", File.ReadAllText(path));
+
+            // Without the file and its backup there is nothing to update, and nothing throws.
+            string missing = dir["missing.xml"];
+            new ClassXml().SetAttributeGroup("NextScan", "Missing", missing);
+            new ClassXml().UpdateAttributeValue("JobName", "Job1", "Counter", "2", missing);
+            new ClassXml().UpdateXml(missing);
+            Assert.False(File.Exists(missing));
+        }
+
+        [Fact]
+        public void ALogNameWithoutAFolderIsWrittenInTheCurrentFolder()
+        {
+            string name = "pt" + System.Guid.NewGuid().ToString("N") + ".txt";
+            new Log().AddRecord(name, "line");
+            try { Assert.Equal(new[] { "line" }, File.ReadAllLines(name)); }
+            finally { File.Delete(name); }
         }
     }
 }

@@ -129,6 +129,9 @@ namespace Service.Tests
                     File.Move(staging.Pdf("late.pdf"), delayed["late.pdf"]);
                     Assert.True(Wait.Until(() => File.Exists(server.Output["first.pdf"]) && File.Exists(server.Output["listed.pdf"]), 20));
                     Assert.True(Wait.Until(() => !File.Exists(now["list.pfl"]) && !File.Exists(listed), 10));
+                    // A new print list under the name of one already done is read as well.
+                    File.Move(staging.Write("list.pfl", elsewhere.Pdf("again.pdf") + "\n"), now["list.pfl"]);
+                    Assert.True(Wait.Until(() => File.Exists(server.Output["again.pdf"]), 20));
                     Assert.True(Wait.Until(() => File.Exists(server.Output["late.pdf"]), 20));
                 }
             }
