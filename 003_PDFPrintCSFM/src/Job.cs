@@ -264,7 +264,7 @@ namespace PDFPrintCSFM
         {
             // The temp copy carries the template name, but the archive and error folders use the
             // original name.
-            if (Status == JobStatus.collected || TempName == null)
+            if (Status == JobStatus.collected)
                 TempName = string.IsNullOrWhiteSpace(Template) ? CurrentFileName : NewName(CurrentFileName, Template);
             string newName = TempName;
             string tempFolderPath = Path.Combine(Path.GetTempPath(), "GalviVel", Resources.AppName, Guid);
@@ -661,10 +661,6 @@ namespace PDFPrintCSFM
                 {
                     if (deleteTransportFile) File.Delete(transportFileName);
                 }
-            }
-            catch
-            {
-                throw;
             }
             finally
             {
