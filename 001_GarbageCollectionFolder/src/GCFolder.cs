@@ -95,13 +95,15 @@ namespace GarbageCollection.Folder
 				}
 				if (Status == jobStatus.refresh)
 				{
+					// Reset before the rescan, so a refresh asked for during it is kept for the
+					// next pass.
+					Status = jobStatus.collected;
 					Listfolders.Clear();
 					GetFolders(ParentFolder);
 					Listfolders.Sort(delegate(ChildFolders x, ChildFolders y)
 					{
 						return y.level.CompareTo(x.level);
 					});
-					Status = jobStatus.collected;
 					// A rescan restarts the attempt budget, so a job re-queued by CreateJobs gets
 					// a full set of retries.
 					tentativas = 0;
@@ -116,8 +118,13 @@ namespace GarbageCollection.Folder
 				if (Listfolders.Count == 0)
 				{
 					// The finished state ends the job on the next pass, and GetNextFolder never
-					// hands it out again.
-					Status = jobStatus.finished; // mark as finished
+					// hands it out again. A refresh that CreateJobs set meanwhile, under the same
+					// lock, is kept.
+					lock (this)
+					{
+						if (Status != jobStatus.refresh)
+							Status = jobStatus.finished; // mark as finished
+					}
 				}
 				if (Listfolders.Count > 0)
 				{
@@ -300,7 +307,11 @@ namespace GarbageCollection.Folder
 						lock (folders)
 						{
 							try
-							{ folders[ListFolders[i]].Status = Folder.jobStatus.refresh; }
+							{
+								Folder folderJob = folders[ListFolders[i]];
+								lock (folderJob)
+									folderJob.Status = Folder.jobStatus.refresh;
+							}
 							catch {}
 						}
 					}
