@@ -29,7 +29,7 @@ namespace PDFPrintCSFM
 
         private Dictionary<string, Pfl> PFLs = new Dictionary<string, Pfl>();
         private Thread _collectFilesThread;
-        private Dictionary<string, EmployerFile> _employerFiles = new Dictionary<string, EmployerFile>();
+        private Dictionary<string, TriggerFile> _triggerFiles = new Dictionary<string, TriggerFile>();
 
         private static IWebProxy _defaultWebProxy;
 
@@ -58,14 +58,14 @@ namespace PDFPrintCSFM
 
         public string Password { get; set; }
 
-        void RegisterEmployerFile(string path)
+        void RegisterTriggerFile(string path)
         {
             try
             {
-                EmployerFile ef = new EmployerFile(path, File.GetLastWriteTime(path));
-                lock (_employerFiles)
+                TriggerFile triggerFile = new TriggerFile(path, File.GetLastWriteTime(path));
+                lock (_triggerFiles)
                 {
-                    _employerFiles.Add(path, ef);
+                    _triggerFiles.Add(path, triggerFile);
                 }
             }
             catch
@@ -73,7 +73,7 @@ namespace PDFPrintCSFM
             }
         }
 
-        void DeleteEmployerFile(string path)
+        void DeleteTriggerFile(string path)
         {
             if (!string.IsNullOrWhiteSpace(path) && File.Exists(path))
             {
@@ -81,7 +81,7 @@ namespace PDFPrintCSFM
                 {
                     // A trigger file is kept while any queued job still points at it. It is
                     // deleted only after the last job from its folder has been removed, which is
-                    // why ProcessJobs calls RemoveJob before DeleteEmployerFile.
+                    // why ProcessJobs calls RemoveJob before DeleteTriggerFile.
                     if (jobs.Any(x => x.Value?.PathTriggerFile == path))
                         return;
                     try
@@ -89,9 +89,9 @@ namespace PDFPrintCSFM
                         File.SetAttributes(path, FileAttributes.Normal);
                         File.Delete(path);
 
-                        lock (_employerFiles)
+                        lock (_triggerFiles)
                         {
-                            _employerFiles.Remove(path);
+                            _triggerFiles.Remove(path);
                         }
                     }
                     catch
@@ -438,18 +438,18 @@ namespace PDFPrintCSFM
                     if (folders.Rows[i]["UseTrigger"].ToString().ToLower() == true.ToString().ToLower())
                     {
                         // Установка триггера
-                        string[] employerFiles = Directory.GetFiles(pathToInputFolder, "*.rd", processSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
-                        foreach (var employerFile in employerFiles)
+                        string[] triggerFiles = Directory.GetFiles(pathToInputFolder, "*.rd", processSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+                        foreach (var triggerFile in triggerFiles)
                         {
-                            RegisterEmployerFile(employerFile);
+                            RegisterTriggerFile(triggerFile);
                             foreach (string f in filters)
                             {
-                                AddFilesToList(jobName, ref listFilesForDic, Path.GetDirectoryName(employerFile), deleteInFile, deleteInPFLsFile, f, processSubfolders, useArchiveFolder, pathArcFolder,
-                                    keepSubfolderStructureForArchive, pathErrorFolder, maxAttempts, waitingTime, profile, employerFile);
+                                AddFilesToList(jobName, ref listFilesForDic, Path.GetDirectoryName(triggerFile), deleteInFile, deleteInPFLsFile, f, processSubfolders, useArchiveFolder, pathArcFolder,
+                                    keepSubfolderStructureForArchive, pathErrorFolder, maxAttempts, waitingTime, profile, triggerFile);
                             }
                             if (!listFilesForDic.Any())
                             {
-                                DeleteEmployerFile(employerFile);
+                                DeleteTriggerFile(triggerFile);
                             }
                         }
                     }
@@ -544,9 +544,9 @@ namespace PDFPrintCSFM
                     keepSubfolderStructureForArchive, pathErrorFolder, maxAttempts, waitingTime, profile, ProcessingTimeout, "", "");
                 AddJob(job);
             }
-            else if (Path.GetExtension(detectedFile).ToLower() == ".rd" && !_employerFiles.ContainsKey(detectedFile))
+            else if (Path.GetExtension(detectedFile).ToLower() == ".rd" && !_triggerFiles.ContainsKey(detectedFile))
             {
-                RegisterEmployerFile(detectedFile);
+                RegisterTriggerFile(detectedFile);
 
                 //получить ПДФ из папки источника триггера
                 string[] files = null;
@@ -583,7 +583,7 @@ namespace PDFPrintCSFM
                 }
                 else
                 {
-                    DeleteEmployerFile(detectedFile);
+                    DeleteTriggerFile(detectedFile);
                 }
             }
         }
@@ -955,7 +955,7 @@ namespace PDFPrintCSFM
                         events.Clear();
                         string pflPath = job.PathPrintFilesList;
                         RemoveJob(job);
-                        DeleteEmployerFile(job.PathTriggerFile);
+                        DeleteTriggerFile(job.PathTriggerFile);
                         if (!string.IsNullOrWhiteSpace(pflPath))
                         {
                             DeletePfl(pflPath);

@@ -3,11 +3,11 @@ using System;
 namespace PDFPrintCSFM
 {
     /// <summary>
-    /// A file path with its last-modified time.
+    /// A trigger file (*.rd) path with its last-modified time.
     /// </summary>
-    class EmployerFile
+    class TriggerFile
     {
-        internal EmployerFile(string path, DateTime lastModified)
+        internal TriggerFile(string path, DateTime lastModified)
         {
             Path = path;
             LastModified = lastModified;
