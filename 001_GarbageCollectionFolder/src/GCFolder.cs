@@ -224,17 +224,17 @@ namespace GarbageCollection.Folder
 			}
 			while (true)
 			{	
-				bool stillWorking = true;
+				bool threadsFinished = true;
 				// The loop ends only once no worker thread is alive.
 				for (Int32 i = 0; i < NumberOfThreads; i++)
 				{
 					if (deleteThreads[i].IsAlive)
 					{ 
-						stillWorking = false; 
+						threadsFinished = false; 
 						break;
 					}
 				}
-				if (stillWorking)
+				if (threadsFinished)
 					break;
 				Thread.Sleep(500);
 			}
@@ -263,14 +263,14 @@ namespace GarbageCollection.Folder
 		{
 			lock (folders)
 			{
-				foreach (var Folder in folders.Values)
+				foreach (var folder in folders.Values)
 				{
 					// Setting Working inside the lock keeps two workers from claiming the same
 					// job.
-					if (!Folder.Working && Folder.Status != Folder.jobStatus.finished)
+					if (!folder.Working && folder.Status != Folder.jobStatus.finished)
 					{
-						Folder.Working = true;
-						return Folder;
+						folder.Working = true;
+						return folder;
 					}
 					
 				}

@@ -230,7 +230,7 @@ namespace PDFPrintCSFM
             XmlDocument xmlDoc = new XmlDocument();
 
             // The backup name must match the one WriteXml creates.
-            var bakup = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + "_back" + Path.GetExtension(path));
+            var xmlBack = Path.Combine(Path.GetDirectoryName(path), Path.GetFileNameWithoutExtension(path) + "_back" + Path.GetExtension(path));
 
             if (File.Exists(path))
             {
@@ -242,11 +242,11 @@ namespace PDFPrintCSFM
                 {
                     // If the backup also fails to load, xmlDoc stays empty and ReadFromXml clears
                     // the job table.
-                    if (File.Exists(bakup))
+                    if (File.Exists(xmlBack))
                     {
                         try
                         {
-                            xmlDoc.Load(bakup);
+                            xmlDoc.Load(xmlBack);
                         }
                         catch
                         {
@@ -258,10 +258,10 @@ namespace PDFPrintCSFM
             }
             else
             {
-                if (File.Exists(bakup))
+                if (File.Exists(xmlBack))
                 {
                     // Restores the backup as the live file before loading it.
-                    File.Copy(bakup, path, true);
+                    File.Copy(xmlBack, path, true);
                     try
                     {
                         xmlDoc.Load(path);
@@ -302,8 +302,8 @@ namespace PDFPrintCSFM
 
                         var jobName = GetAttributeValue(jobs, "JobName");
                         var inputFolder = GetAttributeValue(jobs, "PathToInputFolder");
-                        var in1 = GetAttributeValue(jobs, "DeleteInFile").ToUpper() == "TRUE";
-                        var in2 = GetAttributeValue(jobs, "DeleteInPFLsFile").ToUpper() == "TRUE";
+                        var deleteInFile = GetAttributeValue(jobs, "DeleteInFile").ToUpper() == "TRUE";
+                        var deleteInPFLsFile = GetAttributeValue(jobs, "DeleteInPFLsFile").ToUpper() == "TRUE";
 
                         var keepStructure = GetAttributeValue(jobs, "KeepSubfolderStructure").ToUpper() == "TRUE";
                         var deleteStructure = GetAttributeValue(jobs, "DeleteFolderStructure").ToUpper() == "TRUE";
@@ -375,8 +375,8 @@ namespace PDFPrintCSFM
                         dr["CheckForScan"] = ckIsSelected;
                         dr["JobName"] = jobName;
                         dr["PathToInputFolder"] = inputFolder;
-                        dr["DeleteInFile"] = in1;
-                        dr["DeleteInPFLsFile"] = in2;
+                        dr["DeleteInFile"] = deleteInFile;
+                        dr["DeleteInPFLsFile"] = deleteInPFLsFile;
                         dr["KeepSubfolderStructure"] = keepStructure;
                         dr["DeleteFolderStructure"] = deleteStructure;
                         dr["PathToOutputFolder"] = outputFolder;

@@ -84,8 +84,8 @@ namespace PDFPrintCSFM
                     
                 }
 
-            var tmp = new Template();
-            TemplateMenuArchiveFolder = tmp.NewContextMenuStrip(tmp.variablesForFolder);
+            var template = new Template();
+            TemplateMenuArchiveFolder = template.NewContextMenuStrip(template.variablesForFolder);
             TemplateMenuArchiveFolder.ItemClicked += TemplateMenuArchiveFolder_ItemClicked;
             // The profile list must be filled before "default" is assigned. The list is drop-down
             // only, so text that is not among the items does not stay selected.
@@ -143,9 +143,9 @@ namespace PDFPrintCSFM
             //Block size to scan.
             updBlockSize.Value = ToInt(dr["BlockSize"].ToString(), 1000);
             //Scan interval, 
-            var rad_or_int = ToBool(dr["ScanInterval"].ToString());
-            radioButton_ScanInterval.Checked = rad_or_int;
-            radioButton_ScanDateTime.Checked = !rad_or_int;
+            var scanInterval = ToBool(dr["ScanInterval"].ToString());
+            radioButton_ScanInterval.Checked = scanInterval;
+            radioButton_ScanDateTime.Checked = !scanInterval;
             //Time interval.
             updMin.Value = ToInt(dr["TimeInterval"].ToString(), 1);
             //Date and time for start scan.
@@ -291,10 +291,10 @@ namespace PDFPrintCSFM
         /// invalid path character with "_". For example, "D:\Arch\%JOB_NAME%" with the job name
         /// "Scan" gives "D:\Arch\Scan". %DATE% becomes the current day in the yyyy.MM.dd form.
         /// </summary>
-        private string NewName(string Template = "")
+        private string NewName(string template = "")
         {
             var vars = new[] { "%DATE%", "%JOB_NAME%", "%PROFILE%" };
-            var str = Template;
+            var str = template;
             foreach (var v in vars)
             {
                 switch (v)
@@ -315,7 +315,7 @@ namespace PDFPrintCSFM
                 str = str.Replace(invalidChar.ToString(), "_");
             }
             return str;
-        }// end private string NewName(string Template = "")
+        }// end private string NewName(string template = "")
 
         private void btnOK_Click(object sender, EventArgs e)
         {

@@ -41,12 +41,12 @@ namespace PDFPrintCSFM
         }
 
         /// <summary>
-        /// Expands the placeholders in Template for the file FullName; only tokens listed in
+        /// Expands the placeholders in template for the file fullName; only tokens listed in
         /// arrayVariables are touched.
         /// </summary>
-        public string NewName(string FullName, string Template, string[] arrayVariables)
+        public string NewName(string fullName, string template, string[] arrayVariables)
         {
-            string name = Template;
+            string name = template;
             foreach (var item in arrayVariables)
             {
                 // %COUNTER%, %JOB_NAME% and %PROFILE% have no case here and stay in the name as
@@ -64,12 +64,12 @@ namespace PDFPrintCSFM
                         name = name.Replace(item, DateTime.Now.ToString("HH.mm.ss"));
                         break;
                     case "%ORIGNAME%":
-                        name = name.Replace(item, Path.GetFileNameWithoutExtension(FullName));
+                        name = name.Replace(item, Path.GetFileNameWithoutExtension(fullName));
                         break;
                     case "%ORIGEXT%":
                         // Strips every dot, so "report.tar.gz" gives "gz" and a file with no
                         // extension gives an empty string.
-                        name = name.Replace(item, Path.GetExtension(FullName).Replace(".", ""));
+                        name = name.Replace(item, Path.GetExtension(fullName).Replace(".", ""));
                         break;
                 }
             }

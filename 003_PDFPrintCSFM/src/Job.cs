@@ -109,12 +109,12 @@ namespace PDFPrintCSFM
         /// <summary>
         /// Placeholders are replaced in the order of the array; a replacement value that contains
         /// another placeholder is also replaced when that placeholder comes later in the array.
-        /// Example: Template "%DATE%_%COUNTER%" with Counter 7 gives "2024.01.31_7" on that date.
+        /// Example: template "%DATE%_%COUNTER%" with Counter 7 gives "2024.01.31_7" on that date.
         /// </summary>
-        private string NewName(string fullName = "", string Template = "", bool checkFileName = true, bool checkPath = false)
+        private string NewName(string fullName = "", string template = "", bool checkFileName = true, bool checkPath = false)
         {
             string[] templates = new[] { "%DATE%", "%TIME%", "%COUNTER%", "%ORIGNAME%", "%ORIGEXT%", "%JOB_NAME%", "%PROFILE%" };
-            string res = Template;
+            string res = template;
             foreach (string s in templates)
             {
                 switch (s)// own name user template
@@ -212,12 +212,12 @@ namespace PDFPrintCSFM
             // replacement and also hits any later occurrence of the input folder text in the path.
             if (keepSubfolderStructureForArchive)
             {
-                string t = NewName(checkFileName: false, checkPath: true, Template: pathArchiveFolder);
+                string t = NewName(checkFileName: false, checkPath: true, template: pathArchiveFolder);
                 PathToArchiveFolder = Path.GetDirectoryName(filePath.Replace(inputFolder, t));
             }
             else
             {
-                PathToArchiveFolder = NewName(checkFileName: false, checkPath: true, Template: pathArchiveFolder);
+                PathToArchiveFolder = NewName(checkFileName: false, checkPath: true, template: pathArchiveFolder);
             }
 
             Status = JobStatus.collected;

@@ -209,14 +209,14 @@ namespace PDFPrintCSFM
                 if (Client == null)
                 {
                     string endpointConfigurationName = "basicHttpBindingSSL_IWSTService2";
-                    bool useUS = true;
+                    bool useAuthentication = true;
                     // With no user name and no password, the plain HTTP binding is used and no
                     // credentials are set. If either value is given, the SSL binding with user
                     // name credentials is used.
                     if (string.IsNullOrEmpty(UserName) && string.IsNullOrEmpty(Password))
                     {
                         endpointConfigurationName = "basicHttpBinding_IWSTService2";
-                        useUS = false;
+                        useAuthentication = false;
                     }
                     bool enabled = false;
                     string address;
@@ -241,7 +241,7 @@ namespace PDFPrintCSFM
                         {
                         }
                     }
-                    if (useUS)
+                    if (useAuthentication)
                     {
                         if (Client.ClientCredentials != null)
                         {
@@ -392,7 +392,7 @@ namespace PDFPrintCSFM
                 return;
             lock (jobs)
             {
-                Dictionary<string, Job> _jobs = new Dictionary<string, Job>();
+                Dictionary<string, Job> newJobs = new Dictionary<string, Job>();
                 for (int i = 0; i < folders.Rows.Count; i++)
                 {
                     SetTemplate(folders.Rows[i]);
@@ -406,7 +406,7 @@ namespace PDFPrintCSFM
                     // twice. The PFLs registry makes the second read a no-op.
                     string filter = $"{folders.Rows[i]["Filter"]}.pdf,*.pfl";
                     string jobName = folders.Rows[i]["JobName"].ToString();
-                    int kindOfSpot = Convert.ToInt32(folders.Rows[i]["KindOfSort"].ToString());
+                    int kindOfSort = Convert.ToInt32(folders.Rows[i]["KindOfSort"].ToString());
                     bool ascending = folders.Rows[i]["Ascending"].ToString().ToLower() == true.ToString().ToLower();
                     bool useArchiveFolder = Convert.ToBoolean(folders.Rows[i]["UseArchiveFolder"].ToString());
                     string pathArcFolder = folders.Rows[i]["PathToArchiveFolder"].ToString();
@@ -462,7 +462,7 @@ namespace PDFPrintCSFM
                         }
                     }
                     FilterFiles(ref listFilesForDic, selectCreatedFrom, createdFrom, selectCreatedTo, createdTo, selectModifiedFrom, modifiedFrom, selectModifiedTo, modifiedTo);
-                    SortList(ref listFilesForDic, kindOfSpot, ascending);
+                    SortList(ref listFilesForDic, kindOfSort, ascending);
                     foreach (Job job in listFilesForDic)
                     {
                         // A path that is already queued is reset instead of added again, with
@@ -478,7 +478,7 @@ namespace PDFPrintCSFM
                         {
                             try
                             {
-                                _jobs.Add(job.FilePath, job);
+                                newJobs.Add(job.FilePath, job);
                             }
                             catch
                             {
@@ -491,9 +491,9 @@ namespace PDFPrintCSFM
                 {
                     // Adds newly found jobs to the same dictionary, which is also the lock that
                     // every other thread takes. Duplicates are avoided earlier because only paths
-                    // not already in jobs go into _jobs, and a repeated path inside _jobs is
+                    // not already in jobs go into newJobs, and a repeated path inside newJobs is
                     // dropped by its own try/catch.
-                    foreach (var newJob in _jobs)
+                    foreach (var newJob in newJobs)
                         jobs.Add(newJob.Key, newJob.Value);
                 }
                 catch

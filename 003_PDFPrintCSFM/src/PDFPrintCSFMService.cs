@@ -47,12 +47,12 @@ namespace PDFPrintCSFM
         public int MaxThreads
         {
             get
-            {   int MaxThreads = 1;
+            {   int maxThreads = 1;
                 if (DictionarySetting.ContainsKey("MaxThreads"))
                 {
-                    Int32.TryParse(DictionarySetting["MaxThreads"], out MaxThreads);
+                    Int32.TryParse(DictionarySetting["MaxThreads"], out maxThreads);
                 }
-                return MaxThreads>=1?MaxThreads:1;
+                return maxThreads>=1?maxThreads:1;
             }
             set
             {
@@ -100,12 +100,12 @@ namespace PDFPrintCSFM
         public int ProcessingTimeout
         {
             get
-            {   int ProcessingTimeout = 120;
+            {   int processingTimeout = 120;
                 if (DictionarySetting.ContainsKey("ProcessingTimeout"))
                 {
-                    if (!Int32.TryParse(DictionarySetting["ProcessingTimeout"], out ProcessingTimeout)) ProcessingTimeout = 120;
+                    if (!Int32.TryParse(DictionarySetting["ProcessingTimeout"], out processingTimeout)) processingTimeout = 120;
                 }
-                return ProcessingTimeout;
+                return processingTimeout;
             }
             set
             {
@@ -449,10 +449,10 @@ namespace PDFPrintCSFM
                 // different folder.
                 dtFoldersTemp.Columns.Add("InWorking", typeof(Boolean));
             }
-            var countenvor = (from row in dtFoldersTemp.AsEnumerable() where ToBool(row["CheckForScan"].ToString()) && ToInt(row["MonitoringMethod"].ToString()) > 0 select row);
-            if (countenvor.Any())
+            var monitoredRows = (from row in dtFoldersTemp.AsEnumerable() where ToBool(row["CheckForScan"].ToString()) && ToInt(row["MonitoringMethod"].ToString()) > 0 select row);
+            if (monitoredRows.Any())
             {
-                int count = countenvor.CopyToDataTable().Rows.Count;
+                int count = monitoredRows.CopyToDataTable().Rows.Count;
                 Thread[] threadEvents = new Thread[count];
                 for (int i = 0; i < count; i++)
                 {
@@ -490,13 +490,13 @@ namespace PDFPrintCSFM
                 int delaySeconds = 0;
                 Int32.TryParse(dr["DelaySeconds"].ToString(), out delaySeconds);
                 var monitorType = FolderMonitorType.Filter;
-                int BlockSize = 1000;
+                int blockSize = 1000;
                 if (dr["MonitoringMethod"].ToString() == "2")
                 {
                     monitorType = FolderMonitorType.Block;
                     // Method 2 is block monitoring; the block size falls back to 1000 when it is
                     // missing or unparsable.
-                    BlockSize = ToInt(dr["BlockSize"].ToString(), 1000);
+                    blockSize = ToInt(dr["BlockSize"].ToString(), 1000);
                 }
                 List<string> folderToClear = new List<string>() { dr["PathToInputFolder"].ToString() };
                 string filter = "*.pdf,*.pfl";
@@ -519,7 +519,7 @@ namespace PDFPrintCSFM
                 processing.MonitoredFolders = new FolderMonitor[] {
                     new FolderMonitor(){ 
                         MonitorType=monitorType,
-                        BlockSize = BlockSize,
+                        BlockSize = blockSize,
                         RootFolder= dr["PathToInputFolder"].ToString(), 
                         Subfolders = ToBool(dr["ParseSubfolders"].ToString()), 
                         Filter = filter
@@ -665,7 +665,7 @@ namespace PDFPrintCSFM
         /// The client is built only once; later calls with other arguments change nothing while it
         /// exists.
         /// </summary>
-        public void InitTestClient(string serviceURL, string userName = "admin", string Password = "pdfprint")
+        public void InitTestClient(string serviceURL, string userName = "admin", string password = "pdfprint")
         {
             try
             {
@@ -676,7 +676,7 @@ namespace PDFPrintCSFM
 
                     // An empty user name and password choose the plain HTTP binding with no
                     // credentials.
-                    if (string.IsNullOrEmpty(userName) && string.IsNullOrEmpty(Password))
+                    if (string.IsNullOrEmpty(userName) && string.IsNullOrEmpty(password))
                     {
                         strBind = "basicHttpBinding_IWSTService2";
                         useAuthentication = false;
@@ -708,7 +708,7 @@ namespace PDFPrintCSFM
                     if (useAuthentication)
                     {
                         client.ClientCredentials.UserName.UserName = userName;
-                        client.ClientCredentials.UserName.Password = Password;
+                        client.ClientCredentials.UserName.Password = password;
                     }
                 }
             }
@@ -779,36 +779,36 @@ namespace PDFPrintCSFM
             address = "";
             bypass = false;
             object value;
-            string reelvalue;
+            string stringValue;
             value = Registry.GetValue("HKEY_CURRENT_USER\\Software\\GalviVel\\" + PDFPrintCSFM.Properties.Resources.AppName,
                 "ProxyEnabled", "false");
-            reelvalue = value as string;
-            enable = (!String.IsNullOrEmpty(reelvalue) && reelvalue.ToLower() == "true");
+            stringValue = value as string;
+            enable = (!String.IsNullOrEmpty(stringValue) && stringValue.ToLower() == "true");
 
             value = Registry.GetValue("HKEY_CURRENT_USER\\Software\\GalviVel\\" + PDFPrintCSFM.Properties.Resources.AppName,
                 "ProxyDefAuth", "true");
-            reelvalue = value as string;
-            useDefAuth = (!String.IsNullOrEmpty(reelvalue) && reelvalue.ToLower() == "true");
+            stringValue = value as string;
+            useDefAuth = (!String.IsNullOrEmpty(stringValue) && stringValue.ToLower() == "true");
 
             value = Registry.GetValue("HKEY_CURRENT_USER\\Software\\GalviVel\\" + PDFPrintCSFM.Properties.Resources.AppName,
                 "ProxyAddress", "");
-            reelvalue = value as string;
-            address = (!String.IsNullOrEmpty(reelvalue) ? reelvalue : "");
+            stringValue = value as string;
+            address = (!String.IsNullOrEmpty(stringValue) ? stringValue : "");
 
             value = Registry.GetValue("HKEY_CURRENT_USER\\Software\\GalviVel\\" + PDFPrintCSFM.Properties.Resources.AppName,
                 "ProxyUser", "");
-            reelvalue = value as string;
-            user = (!String.IsNullOrEmpty(reelvalue) ? reelvalue : "");
+            stringValue = value as string;
+            user = (!String.IsNullOrEmpty(stringValue) ? stringValue : "");
 
             value = Registry.GetValue("HKEY_CURRENT_USER\\Software\\GalviVel\\" + PDFPrintCSFM.Properties.Resources.AppName,
                 "ProxyPassword", "");
-            reelvalue = value as string;
-            pass = (!String.IsNullOrEmpty(reelvalue) ? reelvalue : "");
+            stringValue = value as string;
+            pass = (!String.IsNullOrEmpty(stringValue) ? stringValue : "");
 
             value = Registry.GetValue("HKEY_CURRENT_USER\\Software\\GalviVel\\" + PDFPrintCSFM.Properties.Resources.AppName,
                 "ProxyByPass", "false");
-            reelvalue = value as string;
-            bypass = (!String.IsNullOrEmpty(reelvalue) && reelvalue.ToLower() == "true");
+            stringValue = value as string;
+            bypass = (!String.IsNullOrEmpty(stringValue) && stringValue.ToLower() == "true");
         }
 
         #endregion Proxy settings
