@@ -19,8 +19,7 @@ namespace GarbageCollection.Folder
 			// Counts separators by removing them and measuring the shrink, e.g. "C:\a\b" loses 2
 			// chars, giving level 2.
 			int l = s.Replace(s0, "").Length;
-			int x = (s.Length - l) / s0.Length;
-			return x;
+			return (s.Length - l) / s0.Length;
 		}
 	}
 

@@ -492,8 +492,7 @@ namespace PDFPrintCSFM
         }// end private void btnOpenLog_Click(object sender, EventArgs e)
         private void txtJobName_TextChanged(object sender, EventArgs e)
         {
-            var name = txtJobName.Text;
-            btnOK.Enabled = NameIsCorrect(name);
+            btnOK.Enabled = NameIsCorrect(txtJobName.Text);
         }
         /// <summary>
         /// The job's own current name is always accepted. Any other name is tried against a copy of
@@ -504,7 +503,7 @@ namespace PDFPrintCSFM
         {
             if (name == this.JobName) return true;
             // A copy is used so that trying a name never adds it to the stored list.
-            var dict = names.ToDictionary(k => k.Key, k => k.Value.ToString());
+            var dict = names.ToDictionary(k => k.Key, k => k.Value);
             try
             {
                 dict.Add(name, name);
@@ -524,7 +523,7 @@ namespace PDFPrintCSFM
         private bool IsErrorsFound()
         {
             var errors = false;
-            if (string.IsNullOrWhiteSpace(cmbProfiles.Invoke(new Func<string>(() => cmbProfiles.Text.ToString())).ToString()))
+            if (string.IsNullOrWhiteSpace(cmbProfiles.Invoke(new Func<string>(() => cmbProfiles.Text)).ToString()))
             {
                 MessageBoxEx.Show(this, Properties.Resources.mesSetProfile,
                     AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);

@@ -69,7 +69,7 @@ namespace PDFPrintCSFM
         {
             lock (Events)
             {
-                ErrorRecord temp = new ErrorRecord()
+                Events.Add(new ErrorRecord()
                 {
                     TypeMessage = typeMessage,
                     DateTime = DateTime.Now.ToString(CultureInfo.CurrentCulture),
@@ -82,14 +82,13 @@ namespace PDFPrintCSFM
                     ErrorMessage = errorMessage,
                     Action = action,
                     EndFolderPath = endFolder
-                };
-                Events.Add(temp);
+                });
             }
         }
 
         private string FullErrorRecord(int typeMessage, string errorKeyword, string shortText, string inFile, string jobName, string profile, string errorMessage, string action, string endFolder)
         {
-            ErrorRecord temp = new ErrorRecord()
+            return new ErrorRecord()
             {
                 TypeMessage = typeMessage,
                 DateTime = DateTime.Now.ToString(CultureInfo.CurrentCulture),
@@ -102,8 +101,7 @@ namespace PDFPrintCSFM
                 ErrorMessage = errorMessage,
                 Action = action,
                 EndFolderPath = endFolder
-            };
-            return temp.FullDescription;
+            }.FullDescription;
         }
 
         /// <summary>
@@ -212,8 +210,7 @@ namespace PDFPrintCSFM
             // replacement and also hits any later occurrence of the input folder text in the path.
             if (keepSubfolderStructureForArchive)
             {
-                string t = NewName(checkFileName: false, checkPath: true, template: pathArchiveFolder);
-                PathToArchiveFolder = Path.GetDirectoryName(filePath.Replace(inputFolder, t));
+                PathToArchiveFolder = Path.GetDirectoryName(filePath.Replace(inputFolder, NewName(checkFileName: false, checkPath: true, template: pathArchiveFolder)));
             }
             else
             {
@@ -252,8 +249,7 @@ namespace PDFPrintCSFM
 
         private static bool IsFileReadOnly(string filePath)
         {
-            FileInfo file = new FileInfo(filePath);
-            return file.IsReadOnly;
+            return new FileInfo(filePath).IsReadOnly;
         }
 
         /// <summary>
@@ -266,9 +262,8 @@ namespace PDFPrintCSFM
             // original name.
             if (Status == JobStatus.collected)
                 TempName = string.IsNullOrWhiteSpace(Template) ? CurrentFileName : NewName(CurrentFileName, Template);
-            string newName = TempName;
             string tempFolderPath = Path.Combine(Path.GetTempPath(), "GalviVel", Resources.AppName, Guid);
-            string tempPath = Path.Combine(tempFolderPath, newName);
+            string tempPath = Path.Combine(tempFolderPath, TempName);
             if (Status == JobStatus.collected)
             {
                 try
@@ -541,10 +536,9 @@ namespace PDFPrintCSFM
                     }
                 }
                 bool overWrite = false;
-                string temp = FilePath;
-                if (temp != null)
+                if (FilePath != null)
                 {
-                    string destPath = Path.Combine(PathToErrorsFolder, Path.GetFileName(temp));
+                    string destPath = Path.Combine(PathToErrorsFolder, Path.GetFileName(FilePath));
                     if (File.Exists(destPath))
                     {
                         overWrite = true;
@@ -556,14 +550,14 @@ namespace PDFPrintCSFM
                     // The copy is followed by a delete instead of a move, so the copy can
                     // overwrite. If the delete fails after the copy, the file exists in both
                     // places and the exception reaches the caller.
-                    File.Copy(temp, destPath, true);
-                    File.SetAttributes(temp, FileAttributes.Normal);
-                    File.Delete(temp);
-                    AddRecordToLog(1, "ERROR", "", temp, JobName, Profile, errorDescription, Resources.MovedToErrorFolder, PathToErrorsFolder);
+                    File.Copy(FilePath, destPath, true);
+                    File.SetAttributes(FilePath, FileAttributes.Normal);
+                    File.Delete(FilePath);
+                    AddRecordToLog(1, "ERROR", "", FilePath, JobName, Profile, errorDescription, Resources.MovedToErrorFolder, PathToErrorsFolder);
                     if (overWrite)
-                        AddRecordToLog(2, "EVENT", Resources.FileIsOverwritten, temp, JobName, Profile, "Ok", "", PathToErrorsFolder);
+                        AddRecordToLog(2, "EVENT", Resources.FileIsOverwritten, FilePath, JobName, Profile, "Ok", "", PathToErrorsFolder);
                     string[] errors = {
-                                           FullErrorRecord(1, "ERROR", "", temp, JobName, Profile, errorDescription, Resources.MovedToErrorFolder, PathToErrorsFolder)
+                                           FullErrorRecord(1, "ERROR", "", FilePath, JobName, Profile, errorDescription, Resources.MovedToErrorFolder, PathToErrorsFolder)
                                       };
                     CreateErrFile(destPath, errors);
                 }
@@ -632,13 +626,12 @@ namespace PDFPrintCSFM
         /// the attempt's error and tries the upload again, instead of asking for the status of an
         /// upload that did not happen.
         /// </summary>
-        private void UploadJobAsync(object data)
+        private void UploadJobAsync(UploadJobData data)
         {
             IncrementUploadCounter();
             try
             {
-                UploadJobData Data = data as UploadJobData;
-                string transportFileName = Data.FilePath;
+                string transportFileName = data.FilePath;
                 bool deleteTransportFile = false;
                 try
                 {
@@ -647,8 +640,8 @@ namespace PDFPrintCSFM
                     // serializer cache without a lock, so its calls are made one at a time.
                     lock (client)
                     {
-                        jobResult = client.UploadJobEx8(Data.Ext.ToUpper(), Data.SettingsName, Data.GfiName,
-                            Data.MaxPages, Data.AdditionalOutput, Data.Label, Data.Priority, File.ReadAllBytes(transportFileName));
+                        jobResult = client.UploadJobEx8(data.Ext.ToUpper(), data.SettingsName, data.GfiName,
+                            data.MaxPages, data.AdditionalOutput, data.Label, data.Priority, File.ReadAllBytes(transportFileName));
                     }
                     // The id is stored whenever the server returns one, so the status of an
                     // upload without pages is asked for too and reported as failed.

@@ -932,8 +932,7 @@ namespace PDFPrintCSFM
                             if (LogType == 0 || LogType == record.TypeMessage)
                             {
                                 errors.Add(record.FullDescription);
-                                Log log = new Log();
-                                log.AddRecord(LogPath, record.FullDescription);
+                                new Log().AddRecord(LogPath, record.FullDescription);
                             }
                         }
                     }
@@ -1066,8 +1065,7 @@ namespace PDFPrintCSFM
                         lock (errors)
                         {
                             errors.Add(eventRecord1.FullDescription);
-                            Log log = new Log();
-                            log.AddRecord(LogPath, eventRecord1.FullDescription);
+                            new Log().AddRecord(LogPath, eventRecord1.FullDescription);
                         }
                     }
                 }

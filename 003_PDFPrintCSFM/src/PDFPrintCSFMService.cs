@@ -146,7 +146,7 @@ namespace PDFPrintCSFM
             catch { ShouldStop = true; }
             if (DictionarySetting.ContainsKey("IsUsingLog"))
             {
-                if (DictionarySetting["IsUsingLog"].ToString().ToLower() == "true")
+                if (DictionarySetting["IsUsingLog"].ToLower() == "true")
                 {
                     Jobs.IsUsingLog = true;
                     if (DictionarySetting.ContainsKey("LogFolder") &&
@@ -417,8 +417,7 @@ namespace PDFPrintCSFM
                     if (dt.Rows.Count > 0)
                     {
                         Jobs.CreateJobs(dt);
-                        Thread threadGC = new Thread(GcFolder);
-                        threadGC.Start();
+                        new Thread(GcFolder).Start();
                     }
                 }
                 ClassXml cxml = new ClassXml();

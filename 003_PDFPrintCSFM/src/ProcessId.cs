@@ -11,10 +11,7 @@ namespace PDFPrintCSFM
         {
             get
             {
-                int id = _ID;
-                _ID++;
-                return id;
-
+                return _ID++;
             }
             set
             {
