@@ -14,12 +14,12 @@ namespace GarbageCollection.Folder
 		public ChildFolders(string path)
 		{ fullPath = path; level = Level(path); deleted = false; }
 
-		private int Level(string s, string s0 = @"\")
+		private int Level(string path, string separator = @"\")
 		{
 			// Counts separators by removing them and measuring the shrink, e.g. "C:\a\b" loses 2
 			// chars, giving level 2.
-			int l = s.Replace(s0, "").Length;
-			return (s.Length - l) / s0.Length;
+			int l = path.Replace(separator, "").Length;
+			return (path.Length - l) / separator.Length;
 		}
 	}
 

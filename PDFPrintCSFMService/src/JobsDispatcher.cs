@@ -787,26 +787,26 @@ namespace PDFPrintCSFM
                                     }
                                     else if (Path.GetExtension(pathPdf).ToLower() == "") // папка
                                     {
-                                        string[] files2 = null;
+                                        string[] folderFiles = null;
                                         try
                                         {
-                                            files2 = Directory.GetFiles(pathPdf, filter,
+                                            folderFiles = Directory.GetFiles(pathPdf, filter,
                                                         processSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
                                         }
                                         catch
                                         {
                                         }
-                                        if (files2 != null)
+                                        if (folderFiles != null)
                                         {
-                                            foreach (var file2 in files2)
+                                            foreach (var folderFile in folderFiles)
                                             {
-                                                if (string.IsNullOrWhiteSpace(file2))
+                                                if (string.IsNullOrWhiteSpace(folderFile))
                                                 {
                                                     continue;
                                                 }
-                                                if (Path.GetExtension(file2).ToLower() == ".pdf")
+                                                if (Path.GetExtension(folderFile).ToLower() == ".pdf")
                                                 {
-                                                    Job job = new Job(jobName, pathPdf, deleteInPfLsFile, file2, useArchiveFolder, pathArchiveFolder,
+                                                    Job job = new Job(jobName, pathPdf, deleteInPfLsFile, folderFile, useArchiveFolder, pathArchiveFolder,
                                                         keepSubfolderStructureForArchive, pathToErrorsFolder, maxAttempts, waitingTime, profile, ProcessingTimeout, file, triggerFile);
                                                     try
                                                     {
@@ -1058,14 +1058,14 @@ namespace PDFPrintCSFM
                     }
                 }
 
-                foreach (var eventRecord1 in job.Events)
+                foreach (var record in job.Events)
                 {
-                    if (LogType == 0 || LogType == eventRecord1.TypeMessage)
+                    if (LogType == 0 || LogType == record.TypeMessage)
                     {
                         lock (errors)
                         {
-                            errors.Add(eventRecord1.FullDescription);
-                            new Log().AddRecord(LogPath, eventRecord1.FullDescription);
+                            errors.Add(record.FullDescription);
+                            new Log().AddRecord(LogPath, record.FullDescription);
                         }
                     }
                 }
