@@ -394,7 +394,7 @@ namespace PDFPrintCSFM
                         if (node.Attributes["ID"].Value == drow["ID"].ToString())
                         {
                             node.Attributes["Counter"].Value = drow["Counter"].ToString();
-                            node.Attributes["NextScan"].Value = drow["NextScan"].ToString(); ;
+                            node.Attributes["NextScan"].Value = drow["NextScan"].ToString();
                             node.Attributes["PreviousScan"].Value = drow["PreviousScan"].ToString();
                         }
                     }
